@@ -214,7 +214,6 @@ public class AnimateManager : MonoBehaviour {
                 tween.SetAutoKill(false);
             }
             tween.SetEase(animasiControls[i].ease);
-            _longestTween = tween;
             if (i == longestIndex)
             {
                 _longestTween = tween;

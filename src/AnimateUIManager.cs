@@ -241,7 +241,6 @@ public class AnimateUIManager : MonoBehaviour {
                 tween.SetAutoKill(false);
             }
             tween.SetEase(animasiControls[i].ease);
-            _longestTween = tween;
             if(i == longestIndex)
             {
                 _longestTween = tween;
