@@ -33,6 +33,7 @@ public class Orbs : MonoBehaviour {
 
     public void StopFade()
     {
+        DOTween.Kill(GetComponent<SpriteRenderer>());
         GetComponent<SpriteRenderer>().DOFade(1, 0);
     }
     public void FadeToFade()

@@ -16,6 +16,7 @@ static class Play
 
     static Play()
     {
+        Scenes.Register();
         EngineHost.PrefsPath = Path.Combine(Path.GetTempPath(), "ghost-hunt-tests-prefs.txt");
     }
 
