@@ -9,7 +9,7 @@ using DG.Tweening.Core;
 namespace DG.Tweening
 {
     /// <summary>Unset eases out-quad.</summary>
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum Ease { Unset, Linear }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -25,7 +25,7 @@ namespace DG.Tweening
         internal Action onComplete;
 
         /// <summary>-1 loops forever.</summary>
-        public Tweener SetLoops(int loops, LoopType loopType = LoopType.Restart)
+        public Tweener SetLoops(int loops, LoopType loopType)
         {
             this.loops = loops;
             this.loopType = loopType;
@@ -53,9 +53,13 @@ namespace DG.Tweening
                 Kill(false);
                 return;
             }
-            if (backwards) elapsed = Math.Max(delay, elapsed - dt);
-            else if (!complete) elapsed += dt;
-            else return;
+            if (backwards)
+            {
+                if (elapsed <= delay) return;
+                elapsed = Math.Max(delay, elapsed - dt);
+            }
+            else if (complete) return;
+            else elapsed += dt;
             if (elapsed < delay) return;
             if (!started) Begin();
             bool end = !backwards && loops >= 0 && elapsed - delay >= duration * loops;
