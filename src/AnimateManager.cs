@@ -50,10 +50,11 @@ public class AnimateManager : MonoBehaviour {
         print("here");
         if (enablePlayBack)
         {
-            // Rewinding only reaches finished tweens when AutoKill is off. Material fades have the
-            // material as target, so they are rewound separately.
+            // Rewinding only reaches finished tweens when AutoKill is off. Material and canvas-group
+            // fades have those as target, so they are rewound separately.
             DOTween.PlayBackwards(this.transform);
             if (this.gameObject.GetComponent<Renderer>() != null) DOTween.PlayBackwards(this.transform.GetComponent<Renderer>().material);
+            if (this.gameObject.GetComponent<CanvasGroup>() != null) DOTween.PlayBackwards(this.gameObject.GetComponent<CanvasGroup>());
         }
     }
 
@@ -76,6 +77,7 @@ public class AnimateManager : MonoBehaviour {
         yield return new WaitForSeconds(delayPlayBack);
         DOTween.PlayBackwards(this.transform);
         if (this.gameObject.GetComponent<Renderer>() != null) DOTween.PlayBackwards(this.transform.GetComponent<Renderer>().material);
+        if (this.gameObject.GetComponent<CanvasGroup>() != null) DOTween.PlayBackwards(this.gameObject.GetComponent<CanvasGroup>());
         yield return null;
     }
 
@@ -170,7 +172,7 @@ public class AnimateManager : MonoBehaviour {
                 switch (tipe)
                 {
                     case AnimateTipe.move:
-                        value.z = transform.GetPositionZ();
+                        value.z = 0;
                         tween = transform.DOPunchPosition(value, duration);
                         break;
 

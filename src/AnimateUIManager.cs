@@ -186,7 +186,7 @@ public class AnimateUIManager : MonoBehaviour {
                 switch (tipe)
                 {
                     case AnimateUITipe.move:
-                        value.z = transform.GetPositionZ();
+                        value.z = 0;
                         tween = GetComponent<RectTransform>().DOPunchPosition(value, duration);
                         break;
 

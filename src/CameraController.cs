@@ -61,6 +61,6 @@ public class CameraController : MonoBehaviour {
     public void FadeToBlackBlink(float timer)
     {
         DOTween.Kill("fade", false);
-        DOVirtual.Float(BackgroundTexture.color.r, 0, 1.5f, x => { BackgroundTexture.color = new Color(x, x, x); }).SetLoops(-1, LoopType.Yoyo).SetId("fade"); ;
+        DOVirtual.Float(BackgroundTexture.color.r, 0, timer, x => { BackgroundTexture.color = new Color(x, x, x); }).SetLoops(-1, LoopType.Yoyo).SetId("fade"); ;
     }
 }

@@ -52,6 +52,7 @@ public class GameScript : MonoBehaviour
     public Spawner spawnerSound;
     public int level=1;
     private bool isGameOver;
+    private int ghostsToSpawn;
 
     public enum Mode
     {
@@ -215,8 +216,10 @@ public class GameScript : MonoBehaviour
             nMonster=8;
         }
 
+        ghostsToSpawn=nMonster;
         for(int i=0;i<nMonster;i++){
             spawnerGhost.GenerateGhost(level);
+            ghostsToSpawn--;
             yield return new WaitForSeconds(2);
         }
          yield return null;
@@ -236,8 +239,9 @@ public class GameScript : MonoBehaviour
         textGhostBusted.text="Ghost Busted :" + score;
         Ghost [] ghost=FindObjectsOfType<Ghost>();
         Debug.Log(ghost.Length);
-        // Called before the dying ghost is destroyed, so a count of 1 means it was the last one.
-        if(ghost.Length==1){
+        // Called before the dying ghost is destroyed, so a count of 1 with none left to spawn means
+        // it was the wave's last one.
+        if(ghost.Length==1 && ghostsToSpawn==0){
             level++;
             SwitchToMode(Mode.Trans);
         }
@@ -289,6 +293,8 @@ public class GameScript : MonoBehaviour
 
         UIHealth.DOFade(0,.0f);
         isGameOver=true;
+        StopAllCoroutines();
+        SwitchToMode(Mode.End);
 
         panelGameOver.SetActive(true);
 

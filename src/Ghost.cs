@@ -65,7 +65,7 @@ public class Ghost : MonoBehaviour {
 				 if(health<=0){
 				 	GameScript.Instance.SpawnOrb(transform.position,score);
 				 	GameScript.Instance.UpdateGhost();
-				 	audioSource.Play();
+				 	AudioSource.PlayClipAtPoint(audioClip,transform.position);
 				 	Destroy(this.gameObject);
 				 }
 			}

@@ -56,7 +56,7 @@ public class ImageWeb : MonoBehaviour {
     public void FadeToBlackBlink(float timer){
         DOTween.Kill("fade",false);
          // Starts from the current brightness so the change has no jump.
-         DOVirtual.Float(BackgroundTexture.color.r, 0, 1.5f, ( x)  => {
+         DOVirtual.Float(BackgroundTexture.color.r, 0, timer, ( x)  => {
                     BackgroundTexture.color=new Color(x,x,x);
                  }).SetLoops( - 1, LoopType.Yoyo).SetId("fade");
     }

@@ -72,7 +72,7 @@ public class Spawner : MonoBehaviour {
 	    }
 
 	    GameObject go=(GameObject)Instantiate(prefab,  new Vector3(transform.position.x+ rand.x+20,y,transform.position.z+ rand.z), Quaternion.identity);
-        go.transform.SetParent(this.transform, false);
+        go.transform.SetParent(this.transform, true);
         go.gameObject.SetActive(true);
 		
 	}
@@ -102,7 +102,7 @@ public class Spawner : MonoBehaviour {
        }
 
        GameObject go=(GameObject)Instantiate(prefab,  new Vector3(transform.position.x+ rand.x+20,y,transform.position.z+ rand.z), Quaternion.identity);
-        go.transform.SetParent(this.transform, false);
+        go.transform.SetParent(this.transform, true);
         go.gameObject.SetActive(true);
       
    }

@@ -219,6 +219,8 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => EngineHost.Resume(this, routine);
 
+        public void StopAllCoroutines() => EngineHost.routines.RemoveAll(r => r.owner == this);
+
         public void Invoke(string methodName, float time) =>
             EngineHost.invokes.Add((this, methodName, EngineHost.now + time));
 
@@ -252,6 +254,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public void Play() { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
     public class Camera : Component { }

@@ -31,11 +31,14 @@ public class ComponentTests
                 new AnimasiUIControl { tipe = AnimateTipe.move, animateValue = new Vector3(3, 0, 9), isValueAsAddition = true },
                 new AnimasiUIControl { tipe = AnimateTipe.scale, animateValue = new Vector3(2, 2, 2), isReverse = true, duration = 2 },
                 new AnimasiUIControl { tipe = AnimateTipe.rotate, animateValue = new Vector3(0, 0, 30), isPunch = true, duration = 0.5f },
-                new AnimasiUIControl { tipe = AnimateTipe.fade, animateValue = new Vector3(0.5f, 0, 0) });
+                new AnimasiUIControl { tipe = AnimateTipe.fade, animateValue = new Vector3(0.5f, 0, 0) },
+                new AnimasiUIControl { tipe = AnimateTipe.fadeCanvasGroupUI, animateValue = new Vector3(0.5f, 0, 0) });
+            manager.gameObject.AddComponent<CanvasGroup>();
             manager.SetOnCompleteBeforePlay(() => completed++);
         });
         var transform = manager.transform;
         var material = manager.GetComponent<Renderer>().material;
+        var group = manager.GetComponent<CanvasGroup>();
         Assert.Equal(2, transform.localScale.x, 1);
         Play.Wait(0.05f);
         Assert.NotEqual(0, transform.rotation.eulerAngles.z);
@@ -44,6 +47,7 @@ public class ComponentTests
         Assert.Equal(new Vector3(4, 2, 5).ToString(), transform.position.ToString());
         Assert.Equal(0, transform.rotation.eulerAngles.z);
         Assert.Equal(0.5f, material.color.a, 3);
+        Assert.Equal(0.5f, group.alpha, 3);
         Assert.Equal(0, completed);
         Play.Wait(1);
         Assert.Equal(1, transform.localScale.x, 3);
@@ -54,6 +58,7 @@ public class ComponentTests
         Assert.Equal(new Vector3(1, 2, 5).ToString(), transform.position.ToString());
         Assert.Equal(2, transform.localScale.x, 3);
         Assert.Equal(1, material.color.a, 3);
+        Assert.Equal(1, group.alpha, 3);
     }
 
     [Fact]

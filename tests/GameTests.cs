@@ -144,6 +144,21 @@ public class GameTests
         Assert.Equal(2, game.score);
         Assert.Equal(2, game.level);
         Assert.Equal(GameScript.Mode.Trans, game.mode);
+
+        // At level 2 the wave is cleared only when its second ghost, spawned 2 seconds later, dies.
+        game.SwitchToMode(GameScript.Mode.Ghost);
+        for (int i = 0; i < 2; i++)
+        {
+            EngineHost.Step(Play.Frame);
+            Assert.Equal(2, game.level);
+            Assert.Equal(GameScript.Mode.Ghost, game.mode);
+            ghost = Play.One<Ghost>();
+            ghost.health = 0;
+            ghost.SetGazedAt(true);
+            Play.Wait(2);
+        }
+        Assert.Equal(3, game.level);
+        Assert.Equal(GameScript.Mode.Trans, game.mode);
     }
 
     [Fact]
