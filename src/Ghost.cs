@@ -145,6 +145,7 @@ public class Ghost : MonoBehaviour {
     }
 
     public void StopFade(){
+    	DOTween.Kill(GetComponent<SpriteRenderer>());
     	GetComponent<SpriteRenderer>().DOFade(1,0);
     }
     public void FadeToFade(){
