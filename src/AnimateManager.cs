@@ -117,7 +117,6 @@ public class AnimateManager : MonoBehaviour {
                         {
                             value.x += transform.GetPositionX();
                             value.y += transform.GetPositionY();
-                            value.z = value.z;
                         }
                         tween = transform.DOMove(value, duration);
                         break;

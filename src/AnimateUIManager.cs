@@ -120,7 +120,6 @@ public class AnimateUIManager : MonoBehaviour {
                             // only x and y.
                             value.x += GetComponent<RectTransform>().anchoredPosition.x;
                             value.y += GetComponent<RectTransform>().anchoredPosition.y;
-                            value.z = value.z;
                         }
                         tween = GetComponent<RectTransform>().DOAnchorPos(value, duration);
                         break;
